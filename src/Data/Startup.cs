@@ -1,8 +1,7 @@
 using GuestApp.Blazor.ReservationModule.Data.Interfaces;
 using GuestApp.Blazor.ReservationModule.Services;
 using Microsoft.Extensions.DependencyInjection;
-using IRegistrationFormPageService = PMS.Blazor.ReservationModule.Data.Interfaces.RegistrationForm.IRegistrationFormPageService;
-using PMS.Blazor.ReservationModule.Data.PageServices.RegistrationForm;
+using IRegistrationFormPageService = GuestApp.Blazor.ReservationModule.Data.Interfaces.IRegistrationFormPageService;
 using PMS.Blazor.Shared.Interfaces;
 
 namespace GuestApp.Blazor.ReservationModule.Data
@@ -24,10 +23,11 @@ namespace GuestApp.Blazor.ReservationModule.Data
                                                            "RegistrationForm", 
 						                                 }, requiredAssemblies);
 
-            // The service type resolves from the PMS namespace through the alias above, not from
-            // this module's interface of the same name.
+            // The service type resolves through the alias above to this module's own interface.
             services.AddScoped<IRegistrationFormPageService, RegistrationFormPageService>();
             services.AddScoped<IHotelIdentityRepository, HotelIdentityRepository>();
+            services.AddScoped<IHttpInterceptor, HttpInterceptor>();
+            services.AddScoped<IRegistrationFormSettingsPageService, RegistrationFormSettingsPageService>();
         }
     }
 }

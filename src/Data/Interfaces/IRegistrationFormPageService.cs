@@ -24,7 +24,7 @@ namespace GuestApp.Blazor.ReservationModule.Data.Interfaces
         /// Returns the updated reservation with a string beside it; the signature is optional and
         /// defaults to null.
         /// </summary>
-        public Task<(RegistrationFormReservationDTO, string)> SubmitGuestDataAsync(
+        public Task<(RegistrationFormReservationDTO reservation, string errorMessage)> SubmitGuestDataAsync(
             RegistrationFormReservationDTO reservation, string signature = null);
         /// <summary>
         /// Synchronous, so it returns the reservation already held by the service.
