@@ -77,7 +77,7 @@ public class RegistrationFormPageServiceTests
     [Fact]
     public async Task ConditionFieldSettings_OnePerRequirementOfTheFieldsShown_ValueFromTheMatchingEntry()
     {
-        var storedFields = provider.Backend().Reservations[0].ReservationConditionFields;
+        var storedFields = provider.Backend().Reservations[0].ReservationConditionFields!;
 
         var fields = await Service.GetRegistrationFormConditionFieldSettingsAsync(storedFields, ModuleHost.ReservationId);
         var otherReservation = await Service.GetRegistrationFormConditionFieldSettingsAsync(storedFields, Guid.NewGuid());
