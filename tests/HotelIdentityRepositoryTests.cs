@@ -1,5 +1,6 @@
 using GuestApp.Blazor.ReservationModule.Data.Interfaces;
 using Microsoft.Extensions.DependencyInjection;
+using PMS.Shared.Core.DTOs.Gateway;
 
 namespace GuestApp.Blazor.ReservationModule.Tests;
 
@@ -30,7 +31,7 @@ public class HotelIdentityRepositoryTests
     }
 
     [Fact]
-    public async Task SetRegistrationCode_AsksTheGatewayOnlyForANewCodeAndKeepsHostAndHotelWhenItFails()
+    public async Task SetRegistrationCode_AsksTheGatewayOnlyForANewCodeAndAgainAfterAFailedLookup()
     {
         await Repository.HandleUri(ModuleHost.RoomLink);
         provider.Backend().RegistrationCodes[ModuleHost.Code].Host = "http://localhost:5081";
@@ -38,10 +39,17 @@ public class HotelIdentityRepositoryTests
         await Repository.HandleUri(ModuleHost.RoomLink);
         Assert.Equal(ModuleHost.HotelHost, (await Repository.GetHostAsync()).Value);
 
-        await Repository.HandleUri($"UNKNOWN/{ModuleHost.ReservationId}");
-        Assert.Equal("UNKNOWN", await Repository.GetRegistrationCode());
-        Assert.Equal(ModuleHost.HotelHost, (await Repository.GetHostAsync()).Value);
-        Assert.Equal(ModuleHost.HotelId, (await Repository.GetHIdAsync()).Value);
+        var newLink = $"NEWCODE/{ModuleHost.ReservationId}";
+        await Repository.HandleUri(newLink);
+        Assert.True((await Repository.GetHostAsync()).IsFaulty);
+        Assert.True((await Repository.GetHIdAsync()).IsFaulty);
+
+        var newHotelId = Guid.NewGuid();
+        provider.Backend().RegistrationCodes["NEWCODE"] = new ForwardingInformationDTO { Host = "http://localhost:5081", HotelId = newHotelId };
+        await Repository.HandleUri(newLink);
+        Assert.Equal("NEWCODE", await Repository.GetRegistrationCode());
+        Assert.Equal("http://localhost:5081", (await Repository.GetHostAsync()).Value);
+        Assert.Equal(newHotelId, (await Repository.GetHIdAsync()).Value);
     }
 
     [Fact]

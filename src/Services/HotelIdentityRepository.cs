@@ -76,8 +76,8 @@ namespace GuestApp.Blazor.ReservationModule.Services
 
         /// <summary>
         /// The gateway is only asked for the host and hotel when the code differs from the stored
-        /// one, so reopening the same link makes no extra call. If the lookup fails, the new code
-        /// is still stored while Host and HId keep their earlier values.
+        /// one, so reopening the same link makes no extra call. If the lookup fails, the code, Host
+        /// and HId are cleared, so no earlier hotel is used and the same link asks again.
         /// </summary>
         public async Task SetRegistrationCode(string registrationCode)
         {
@@ -91,6 +91,12 @@ namespace GuestApp.Blazor.ReservationModule.Services
                 {
                     await SetHostAsync(forwardingInformation.Value.Host);
                     await SetHIdAsync(forwardingInformation.Value.HotelId);                    
+                }
+                else
+                {
+                    await sessionStorage.SetItemAsync<string>("RegistrationCode", string.Empty);
+                    await SetHostAsync(string.Empty);
+                    await SetHIdAsync(Guid.Empty);
                 }
             }
         }
