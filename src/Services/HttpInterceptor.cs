@@ -15,7 +15,7 @@ namespace GuestApp.Blazor.ReservationModule.Services
     public class HttpInterceptor : IHttpInterceptor
     {
         private readonly HttpClientInterceptor interceptor;
-        private readonly ISessionStorageService localStorageService;
+        private readonly ISessionStorageService sessionStorage;
         private readonly NavigationManager navigationManager;
         private readonly ILogger<HttpInterceptor> logger;
 
@@ -24,7 +24,7 @@ namespace GuestApp.Blazor.ReservationModule.Services
         {
             this.interceptor = interceptor;
             this.navigationManager = navigationManager;
-            localStorageService = sessionStorage;
+            this.sessionStorage = sessionStorage;
             this.logger = logger;
         }
 
@@ -59,12 +59,12 @@ namespace GuestApp.Blazor.ReservationModule.Services
                 {
                     // A device id is created on the first request and then reused for the rest of
                     // the session.
-                    var deviceId = await localStorageService.GetItemAsync<string>("DId");
+                    var deviceId = await sessionStorage.GetItemAsync<string>("DId");
                     
                     if (string.IsNullOrEmpty(deviceId))
                     {
                         deviceId = Guid.NewGuid().ToString();
-                        await localStorageService.SetItemAsync<string>("DId", deviceId);
+                        await sessionStorage.SetItemAsync<string>("DId", deviceId);
                     }
                     e.Request.Headers.Add("DId", deviceId);
               
@@ -72,19 +72,19 @@ namespace GuestApp.Blazor.ReservationModule.Services
 
                 if (!e.Request.Headers.Contains("RegistrationCode"))
                 {
-                    var registrationCode = await localStorageService.GetItemAsync<string>("RegistrationCode");
+                    var registrationCode = await sessionStorage.GetItemAsync<string>("RegistrationCode");
                     if (!string.IsNullOrEmpty(registrationCode))
                     {
 
                         e.Request.Headers.Add("RegistrationCode", registrationCode);
-                        await localStorageService.SetItemAsync<string>("RegistrationCode", registrationCode);
+                        await sessionStorage.SetItemAsync<string>("RegistrationCode", registrationCode);
                     }
 
 
                 }
                 if (!e.Request.Headers.Contains("HId"))
                 {
-                    var hId = await localStorageService.GetItemAsync<string>("HId");
+                    var hId = await sessionStorage.GetItemAsync<string>("HId");
 
 
                     if (!string.IsNullOrEmpty(hId))
@@ -112,23 +112,22 @@ namespace GuestApp.Blazor.ReservationModule.Services
                 #endregion
 
 
-                var host = await localStorageService.GetItemAsStringAsync("Host");
+                var host = await sessionStorage.GetItemAsStringAsync("Host");
 
                 if (!string.IsNullOrEmpty(host))
                 {
                     Uri hostUri = new Uri(host);
 
-                    string left = e.Request.RequestUri!.GetLeftPart(UriPartial.Authority);
+                    string authority = e.Request.RequestUri!.GetLeftPart(UriPartial.Authority);
 
-                    var request = e.Request.RequestUri!.ToString().Replace(left, "");
-                    if ( !request.StartsWith("/api"))
+                    var pathAndQuery = e.Request.RequestUri!.ToString().Replace(authority, "");
+                    if ( !pathAndQuery.StartsWith("/api"))
                     {
-                        request = "/api" + request;
+                        pathAndQuery = "/api" + pathAndQuery;
                     }
                     // The host is joined as text, so a trailing slash on the stored host would
                     // produce a double slash.
-                    Uri uri = new Uri(host + request);
-                    e.Request.RequestUri = uri;
+                    e.Request.RequestUri = new Uri(host + pathAndQuery);
                     return;
                 }
 
