@@ -81,8 +81,8 @@ namespace GuestApp.Blazor.ReservationModule.Services
         /// </summary>
         public async Task SetRegistrationCode(string registrationCode)
         {
-            var hid = await GetRegistrationCode();
-            if (!hid.Equals(registrationCode))
+            var storedRegistrationCode = await GetRegistrationCode();
+            if (!storedRegistrationCode.Equals(registrationCode))
             {
                 await sessionStorage.SetItemAsync<string>("RegistrationCode", registrationCode);
 
@@ -127,35 +127,35 @@ namespace GuestApp.Blazor.ReservationModule.Services
                 var parts = uri.Split('/');
                 if (parts != null && parts.Length >= 2)
                 {
-                    int startIdx = 1;
-                    int numofId = 2;
+                    int reservationIdIndex = 1;
+                    int reservationRoomIdIndex = 2;
                     var reservationId = Guid.Empty;
                     var reservationRoomId = Guid.Empty;
                     var regCode = parts[0] ;
 
                     // The lookup positions start at segments 1 and 2. Both move forward by one
                     // when segment 1 is not a Guid.
-                    if (Guid.TryParse(parts[startIdx], out reservationId))
+                    if (Guid.TryParse(parts[reservationIdIndex], out reservationId))
                     {
 
-                        if (numofId <= parts.Length - 1)
+                        if (reservationRoomIdIndex <= parts.Length - 1)
                         {
-                            Guid.TryParse(parts[numofId], out reservationRoomId);
+                            Guid.TryParse(parts[reservationRoomIdIndex], out reservationRoomId);
                         }
                         
                     }
                     else
                     {
-                        startIdx++;
-                        numofId++;
-                        if (startIdx <= parts.Length - 1)
+                        reservationIdIndex++;
+                        reservationRoomIdIndex++;
+                        if (reservationIdIndex <= parts.Length - 1)
                         {
-                            Guid.TryParse(parts[startIdx], out reservationId);
+                            Guid.TryParse(parts[reservationIdIndex], out reservationId);
                         }
 
-                        if (numofId <= parts.Length - 1)
+                        if (reservationRoomIdIndex <= parts.Length - 1)
                         {
-                            Guid.TryParse(parts[numofId], out reservationRoomId);
+                            Guid.TryParse(parts[reservationRoomIdIndex], out reservationRoomId);
                         }
                     }                  
                     
@@ -165,7 +165,6 @@ namespace GuestApp.Blazor.ReservationModule.Services
                     await SetReservationRoomId(reservationRoomId);
                     // This runs after the ids are stored, so it resolves the host and hotel last.
                     await SetRegistrationCode(regCode);
-                    var hid = await GetHIdAsync();
                 }                
                 
             }
